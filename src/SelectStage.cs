@@ -74,8 +74,7 @@ public class SelectStage : MonoBehaviour {
             SelectLevel(int.Parse(lSelectLevel[0]));
         }
 
-        // Level buttons are set from mLastClearedLevel. When coming back from battle, that value
-        // was set by SelectLevel just above.
+        // Level buttons are set from mLastClearedLevel, which JudgeOpenLevel counts from the files.
         JudgeOpenLevel();
         SetActiveToLevelButton();
     }
@@ -222,9 +221,8 @@ public class SelectStage : MonoBehaviour {
             StageInfoIniter lStageInfoIniter = new StageInfoIniter();
             lStageInfoStr = lStageInfoIniter.InitStageClear();
             lStageInfo[i_level] = TextWriter.SetAndGetStageInfo(lStageInfoStr);
-            // i_level runs 0 to 11 here, so the files written are StageInfo0 to StageInfo11, while
-            // the readers use 1 to 12.
-            TextWriter.WriteScoreText(i_level, lStageInfo[i_level]);
+            // i_level runs 0 to 11 here, so level i_level + 1 is written, as the readers use 1 to 12.
+            TextWriter.WriteScoreText(i_level + 1, lStageInfo[i_level]);
         }
         mLastClearedLevel = 12;
         SetActiveToLevelButton();
@@ -297,8 +295,9 @@ public class SelectStage : MonoBehaviour {
     }
 
     /// <summary>
-    /// Records the highest cleared stage for each level. The loop scans upward, so the last "true"
-    /// found wins.
+    /// Records the highest cleared stage for each level, counted afresh from the files. The loop
+    /// scans upward, so the last "true" found wins; a level whose stage 4 is cleared raises
+    /// mLastClearedLevel, as in SelectLevel.
     /// </summary>
     public void JudgeOpenLevel()
     {
@@ -308,12 +307,17 @@ public class SelectStage : MonoBehaviour {
         {
             StageInfoIniter.StageInfo lStageInfo = new StageInfoIniter.StageInfo();
             lStageInfo = TextWriter.GetStageInfo(iLevel);
+            mLastClearedStage[iLevel] = 0;
             for (int iStage = 0; iStage < 4; iStage++)
             {
                 if (lStageInfo.lClearInfoStr[iStage] == cTrue)
                 {
                     mLastClearedStage[iLevel] = iStage + 1;
                     Debug.Log("mLastClearedStage:" + mLastClearedStage[iLevel]);
+                    if (mLastClearedStage[iLevel] == 4)
+                    {
+                        mLastClearedLevel = iLevel;
+                    }
                 }
             }
         }
