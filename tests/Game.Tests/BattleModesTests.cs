@@ -17,7 +17,7 @@ namespace Game.Tests
         {
             string lOutput = new GameRun().Play(BattleTests.cStage1
                 + "wait 6; show; press Space; show; wait 0.9; show; wait 1.3; show; press Space; wait 7; show; wait 1.5; show");
-            string[] lScreens = BattleTests.Screens(lOutput);
+            string[] lScreens = GameRun.Screens(lOutput);
             Assert.NotEmpty(Regex.Matches(lScreens[1], "A\\(Clone\\)"));
             Assert.Contains("BombGauge Image BombCool", lScreens[2]);
             Assert.Equal(0, Count(lScreens[2], "Bomb\\(Clone\\)"));
@@ -39,7 +39,7 @@ namespace Game.Tests
             string lHeld = lOutput.Substring(0, lOutput.IndexOf("scene: "));
             Assert.InRange(Count(lHeld, "sound: Shoot"), 8, 10);
             Assert.EndsWith("sound: ChargeFinish\n", lHeld);
-            string[] lScreens = BattleTests.Screens(lOutput);
+            string[] lScreens = GameRun.Screens(lOutput);
             Assert.Contains("BombGauge Image GatlingActive at (3, -295)", lScreens[1]);
             Assert.Contains("sound: GatlingHit", lOutput);
             Assert.Contains("EnemyHP7\npBullet.HP :-4\nEnemyAttPower:5\npAttribute:1", lOutput);
@@ -54,7 +54,7 @@ namespace Game.Tests
             {
                 lCommands.Append("press Z; press X; press C; press V; wait 0.8; ");
             }
-            string[] lScreens = BattleTests.Screens(BattleTests.CreateStage("R,S,T,U", "", "", "").Play(lCommands + "wait 1; show"));
+            string[] lScreens = GameRun.Screens(BattleTests.CreateStage("R,S,T,U", "", "", "").Play(lCommands + "wait 1; show"));
             Assert.Single(BattleTests.Xs(lScreens[1], "R", "35"));
             Assert.Single(BattleTests.Xs(lScreens[1], "S", "35"));
             Assert.Single(BattleTests.Xs(lScreens[1], "T", "35"));
@@ -77,7 +77,7 @@ namespace Game.Tests
             GameRun lRun = BattleTests.CreateStage("A", "", "", "");
             string lOutput = lRun.Play("click CreateMode; click SelectBullet; select ZKeyBullet 2; click Decide; click Create1; show; "
                 + "wait 6; press Z; wait 58; show; press Space; show; click Create1; show; click Back; click Create2; wait 1");
-            string[] lScreens = BattleTests.Screens(lOutput);
+            string[] lScreens = GameRun.Screens(lOutput);
             Assert.Contains("StageNumber Text \"\"", lScreens[1]);
             Assert.Contains("StageText Text \"CreateStage1\"", lScreens[1]);
             Assert.Contains("Clear(Clone)", lScreens[2]);

@@ -8,11 +8,6 @@ namespace Game.Tests
     {
         public const string cStage1 = "click StoryMode; click Level1; click Stage1; ";
 
-        public static string[] Screens(string pOutput)
-        {
-            return pOutput.Split("scene: ");
-        }
-
         /// <summary>
         /// The x of each object named pName on the lane at pY, in the screen's order.
         /// </summary>
@@ -41,7 +36,7 @@ namespace Game.Tests
         [Fact]
         public void BattleOpensThenEnemiesComeInAColumnASecondAfterTheBanner()
         {
-            string[] lScreens = Screens(new GameRun().Play(cStage1 + "show; wait 3.5; show; wait 2; show; wait 1; show; wait 3; show"));
+            string[] lScreens = GameRun.Screens(new GameRun().Play(cStage1 + "show; wait 3.5; show; wait 2; show; wait 1; show; wait 3; show"));
             Assert.Contains("StageNumber Text \"1-1\"", lScreens[1]);
             Assert.Contains("Time Text \"60\"", lScreens[1]);
             Assert.Contains("Score Text \"0\"", lScreens[1]);
@@ -60,7 +55,7 @@ namespace Game.Tests
         [Fact]
         public void ArrowsMoveTheDragonOneLaneWithinTheFourOnlyOnceStarted()
         {
-            string[] lScreens = Screens(new GameRun().Play(cStage1
+            string[] lScreens = GameRun.Screens(new GameRun().Play(cStage1
                 + "press DownArrow; show; wait 4; press DownArrow; press DownArrow; press DownArrow; press DownArrow; show; press UpArrow; show"));
             Assert.Contains("Player Image Dragon at (-520, 235)", lScreens[1]);
             Assert.Contains("Player Image Dragon at (-520, -155)", lScreens[2]);
@@ -71,7 +66,7 @@ namespace Game.Tests
         public void ChargedKeysFireTheirShotsAndCoolBeforeTheNext()
         {
             string lOutput = new GameRun().Play(cStage1 + "wait 4.5; press Z; press X; press C; press V; show; press Z; wait 0.4; show; wait 0.6; show");
-            string[] lScreens = Screens(lOutput);
+            string[] lScreens = GameRun.Screens(lOutput);
             Assert.Single(Xs(lScreens[1], "Thrash", "235"));
             Assert.Single(Xs(lScreens[1], "Blow", "235"));
             Assert.Single(Xs(lScreens[1], "Charge", "235"));
@@ -87,7 +82,7 @@ namespace Game.Tests
         [Fact]
         public void ShotsKnockBackSurvivorsAndKillsScoreThePointsWithThePositionBonus()
         {
-            string[] lScreens = Screens(new GameRun().Play(cStage1 + "wait 5.5; show; press X; wait 3; show; press Z; wait 3; show"));
+            string[] lScreens = GameRun.Screens(new GameRun().Play(cStage1 + "wait 5.5; show; press X; wait 3; show; press Z; wait 3; show"));
             float lBefore = Xs(lScreens[1], "A", "235")[0];
             float lKnocked = Xs(lScreens[2], "A", "235")[0];
             // 153 frames of walking at 2 units take it to lBefore - 306 unless the shot pushed it back.
@@ -117,7 +112,7 @@ namespace Game.Tests
         public void EnemyAtTheEndLineEndsTheBattleAndReturnGoesBackToTheLevel()
         {
             string lOutput = new GameRun().Play(cStage1 + "wait 19; show; press DownArrow; show; press Return; show");
-            string[] lScreens = Screens(lOutput);
+            string[] lScreens = GameRun.Screens(lOutput);
             Assert.Contains("Failed(Clone) Image Failed", lScreens[1]);
             Assert.Contains("sound: GameOver", lOutput);
             Assert.DoesNotContain("playing: BattleStage", lScreens[1]);
@@ -129,7 +124,7 @@ namespace Game.Tests
         [Fact]
         public void GameOverGoesBackByItselfAfterSevenSeconds()
         {
-            string[] lScreens = Screens(new GameRun().Play(cStage1 + "wait 19; show; wait 7.2; show"));
+            string[] lScreens = GameRun.Screens(new GameRun().Play(cStage1 + "wait 19; show; wait 7.2; show"));
             Assert.StartsWith("BattleStage", lScreens[1]);
             Assert.StartsWith("SelectStage", lScreens[2]);
             Assert.Contains("Stage1 Image b1_1", lScreens[2]);
@@ -142,7 +137,7 @@ namespace Game.Tests
         public void ClearingSavesTheFlagAndARisingScoreThenOpensTheNextStage()
         {
             GameRun lRun = new GameRun();
-            string[] lScreens = Screens(lRun.Play(cClearStage1));
+            string[] lScreens = GameRun.Screens(lRun.Play(cClearStage1));
             Assert.DoesNotContain("Clear(Clone)", lScreens[1]);
             Assert.Contains("Clear(Clone) Image Clear", lScreens[2]);
             string lScore = Regex.Match(lScreens[2], "Score Text \"(\\d+)\"").Groups[1].Value;
@@ -161,7 +156,7 @@ namespace Game.Tests
         {
             string lOutput = new GameRun().Play("click StoryMode; click SelectBullet; select ZKeyBullet 3; click Decide; click Level1; click Stage1; "
                 + "wait 6; click Retry; show; click Back; show; click Stage1; show");
-            string[] lScreens = Screens(lOutput);
+            string[] lScreens = GameRun.Screens(lOutput);
             Assert.Contains("MissionStart", lScreens[1]);
             Assert.DoesNotContain("(Clone)", lScreens[1]);
             Assert.Contains("Time Text \"60\"", lScreens[1]);

@@ -59,6 +59,15 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// What pOutput printed split at each `show`: [1] is the first screen, with what was
+        /// printed after it up to the next.
+        /// </summary>
+        public static string[] Screens(string pOutput)
+        {
+            return pOutput.Split("scene: ");
+        }
+
+        /// <summary>
         /// The text after the last `show` of pOutput: the screen that it printed.
         /// </summary>
         public static string LastScreen(string pOutput)

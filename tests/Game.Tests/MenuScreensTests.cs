@@ -5,11 +5,6 @@ namespace Game.Tests
 {
     public class MenuScreensTests
     {
-        static string[] Screens(string pOutput)
-        {
-            return pOutput.Split("scene: ");
-        }
-
         /// <summary>
         /// The tracks that a screen lists as playing, one a line.
         /// </summary>
@@ -21,7 +16,7 @@ namespace Game.Tests
         [Fact]
         public void InformationStepsThroughFivePagesAndLeavesAtEitherEnd()
         {
-            string[] lScreens = Screens(new GameRun().Play(
+            string[] lScreens = GameRun.Screens(new GameRun().Play(
                 "click Information; show; click Next; click Next; click Next; click Next; show; click Next; show; "
                 + "click Information; click Next; click Back; show; click Back; show"));
             Assert.Contains("Information Image Info1", lScreens[1]);
@@ -34,7 +29,7 @@ namespace Game.Tests
         [Fact]
         public void StoryBoardGoesBackToTitleWithoutAFullClear()
         {
-            string[] lScreens = Screens(new GameRun().Play("click StoryBoard; show; click Next; show; click StoryBoard; click Back; show"));
+            string[] lScreens = GameRun.Screens(new GameRun().Play("click StoryBoard; show; click Next; show; click StoryBoard; click Back; show"));
             Assert.Contains("StoryBoard Image Story", lScreens[1]);
             Assert.StartsWith("Title", lScreens[2]);
             Assert.StartsWith("Title", lScreens[3]);
@@ -44,7 +39,7 @@ namespace Game.Tests
         public void StoryBoardShowsTheEndingAfterAFullClear()
         {
             GameRun lRun = new GameRun().Save(12, "10,true", "20,true", "30,true", "40,true");
-            string[] lScreens = Screens(lRun.Play("click StoryBoard; show; click Next; show; click Back; show"));
+            string[] lScreens = GameRun.Screens(lRun.Play("click StoryBoard; show; click Next; show; click Back; show"));
             Assert.Contains("StoryBoard Image Story", lScreens[1]);
             Assert.Contains("StoryBoard Image Ending", lScreens[2]);
             Assert.Contains("StoryBoard Image Story", lScreens[3]);
@@ -62,7 +57,7 @@ namespace Game.Tests
         [Fact]
         public void MusicRoomPlaysOneTrackAtATimeAndTitleGetsItsMusicBack()
         {
-            string[] lScreens = Screens(new GameRun().Play(
+            string[] lScreens = GameRun.Screens(new GameRun().Play(
                 "click MusicMode; click StageBGM; show; click TitleBGM; show; click StageBGM; click Stop; show; click Title; show"));
             Assert.Equal("playing: BattleStage", Playing(lScreens[1]));
             Assert.Equal("playing: Title", Playing(lScreens[2]));

@@ -37,7 +37,7 @@ namespace Game.Tests
         public void LevelPanelShowsStagesUpToOnePastTheLastClearedAndStartsTheChosenOne()
         {
             GameRun lRun = Cleared(1).Save(2, "700,true", "0,false", "0,false", "0,false");
-            string[] lScreens = lRun.Play("click StoryMode; click Level2; show; click Close; show; click Level2; click Stage2; show").Split("scene: ");
+            string[] lScreens = GameRun.Screens(lRun.Play("click StoryMode; click Level2; show; click Close; show; click Level2; click Stage2; show"));
             Assert.Contains("Stage1 Image b2_1 at (-270, 0)\n        Text Text \"Stage2-1\" at (0, 40)\n        HiScore Text \"700\"", lScreens[1]);
             Assert.Contains("Stage2 Image b2_2 at (-90, 0)\n        Text Text \"Stage2-2\" at (0, 40)\n        HiScore Text \"0\"", lScreens[1]);
             Assert.DoesNotContain("Stage3", lScreens[1]);
@@ -49,9 +49,9 @@ namespace Game.Tests
         [Fact]
         public void ShotsChosenOnThePanelAreBoundAndNewVisitsRestoreTheDefaults()
         {
-            string[] lScreens = new GameRun().Play(
+            string[] lScreens = GameRun.Screens(new GameRun().Play(
                 "click StoryMode; click SelectBullet; select XKeyBullet 3; select CKeyBullet 1; click Decide; click Level1; click Stage1; show; "
-                + "click Back; click Title; click StoryMode; click Level1; click Stage1; show").Split("scene: ");
+                + "click Back; click Title; click StoryMode; click Level1; click Stage1; show"));
             Assert.Matches("ZKey[^\\n]*\\n.*ThrashCircle[^\\n]*\\n.*ThrashActive.*\\n.*XKey.*\\n.*MagicCircle.*\\n.*\\n.*CKey.*\\n.*BlowCircle.*\\n.*\\n.*VKey.*\\n.*ThrashCircle", lScreens[1]);
             Assert.Matches("ZKey.*\\n.*ThrashCircle.*\\n.*\\n.*XKey.*\\n.*BlowCircle.*\\n.*\\n.*CKey.*\\n.*ChargeCircle.*\\n.*\\n.*VKey.*\\n.*MagicCircle", lScreens[2]);
         }
@@ -59,8 +59,8 @@ namespace Game.Tests
         [Fact]
         public void GatlingModeBindsEveryKeyToTheGatlingAndNormalBulletUndoesIt()
         {
-            string[] lScreens = new GameRun().Play(
-                "click StoryMode; click GatlingMode; click Level1; click Stage1; show; click Back; click NormalBullet; click Level1; click Stage1; show").Split("scene: ");
+            string[] lScreens = GameRun.Screens(new GameRun().Play(
+                "click StoryMode; click GatlingMode; click Level1; click Stage1; show; click Back; click NormalBullet; click Level1; click Stage1; show"));
             Assert.DoesNotContain("ZKey", lScreens[1]);
             Assert.Contains("BombGauge Image GatlingActive at (3, -295)", lScreens[1]);
             Assert.Contains("BackGround Image BackOfGatling", lScreens[1]);
@@ -84,7 +84,7 @@ namespace Game.Tests
             GameRun lRun = Cleared(3);
             lRun.Play("click StoryMode; click ResetHiScore");
             Assert.Equal("0,true\n0,true\n0,true\n0,true\n", lRun.Read("SaveData/StageInfo3.txt"));
-            string[] lScreens = lRun.Play("click StoryMode; click Level1; click ResetAll; show; click Level1; show").Split("scene: ");
+            string[] lScreens = GameRun.Screens(lRun.Play("click StoryMode; click Level1; click ResetAll; show; click Level1; show"));
             Assert.Equal("Level1", Levels(lScreens[1]));
             Assert.Equal("0,false\n0,false\n0,false\n0,false\n", lRun.Read("SaveData/StageInfo3.txt"));
             Assert.Contains("Stage1", lScreens[2]);
@@ -94,8 +94,8 @@ namespace Game.Tests
         [Fact]
         public void CreateModeBindsShotsAndStartsItsStageInCreateMode()
         {
-            string[] lScreens = new GameRun().Play(
-                "click CreateMode; show; click SelectBullet; select ZKeyBullet 2; click Decide; click Create3; show; click Back; click Title; show").Split("scene: ");
+            string[] lScreens = GameRun.Screens(new GameRun().Play(
+                "click CreateMode; show; click SelectBullet; select ZKeyBullet 2; click Decide; click Create3; show; click Back; click Title; show"));
             Assert.StartsWith("CreateStage", lScreens[1]);
             Assert.StartsWith("BattleStage", lScreens[2]);
             Assert.Contains("StageNumber Text \"\"", lScreens[2]);

@@ -39,7 +39,7 @@ namespace Game.Tests
         {
             GameRun lRun = WithOldHighScores();
             string lOutput = lRun.Play("click StoryMode; click Link; click Quit; show; click No; show; click Inherit; show");
-            string[] lScreens = lOutput.Split("scene: ");
+            string[] lScreens = GameRun.Screens(lOutput);
             Assert.DoesNotContain("open url", lOutput);
             Assert.StartsWith("Title", lScreens[1]);
             Assert.Contains("Dialogue", lScreens[1]);
