@@ -117,9 +117,10 @@ public static class Program
     {
         foreach (GameObject lObject in Engine.Objects)
         {
-            if (lObject.name == pName && lObject.activeInHierarchy && lObject.GetComponent<T>() != null)
+            T lFound = lObject.GetComponent<T>();
+            if (lObject.name == pName && lObject.activeInHierarchy && lFound != null)
             {
-                return lObject.GetComponent<T>();
+                return lFound;
             }
         }
         return default(T);

@@ -18,7 +18,6 @@ namespace UnityEngine
         static readonly Dictionary<string, Action> sScenes = new Dictionary<string, Action>();
         static readonly Dictionary<(Type, string), MethodInfo> sMessages = new Dictionary<(Type, string), MethodInfo>();
         static readonly HashSet<(BoxCollider2D, BoxCollider2D)> sTouching = new HashSet<(BoxCollider2D, BoxCollider2D)>();
-        static long sCreated;
         static bool sBuilding;
         static string sPendingScene;
         internal static string sActiveScene = string.Empty;
@@ -34,7 +33,6 @@ namespace UnityEngine
 
         internal static void Add(GameObject pObject)
         {
-            pObject.mOrder = sCreated++;
             sObjects.Add(pObject);
         }
 
@@ -56,14 +54,13 @@ namespace UnityEngine
             GameObject lCopy = new GameObject(pOriginal.name + (pOriginal.transform.parent == null ? "(Clone)" : string.Empty));
             lCopy.tag = pOriginal.tag;
             lCopy.mActive = pOriginal.mActive;
-            lCopy.transform.localPosition = pOriginal.transform.localPosition;
-            lCopy.transform.localScale = pOriginal.transform.localScale;
-            lCopy.transform.rotation = pOriginal.transform.rotation;
             if (pParent != null)
             {
                 lCopy.transform.SetParent(pParent);
-                lCopy.transform.localPosition = pOriginal.transform.localPosition;
             }
+            lCopy.transform.localPosition = pOriginal.transform.localPosition;
+            lCopy.transform.localScale = pOriginal.transform.localScale;
+            lCopy.transform.rotation = pOriginal.transform.rotation;
             foreach (Component lComponent in pOriginal.mComponents)
             {
                 if (!(lComponent is Transform))
@@ -284,6 +281,7 @@ namespace UnityEngine
         static void Physics()
         {
             List<BoxCollider2D> lBoxes = new List<BoxCollider2D>();
+            HashSet<GameObject> lBodies = new HashSet<GameObject>();
             foreach (GameObject lObject in sObjects.ToArray())
             {
                 if (!lObject.activeInHierarchy)
@@ -294,6 +292,7 @@ namespace UnityEngine
                 if (lBody != null)
                 {
                     lObject.transform.localPosition += (Vector3)(lBody.velocity * Time.deltaTime);
+                    lBodies.Add(lObject);
                 }
                 lBoxes.AddRange(lObject.GetComponents<BoxCollider2D>());
             }
@@ -304,7 +303,7 @@ namespace UnityEngine
                 {
                     BoxCollider2D lA = lBoxes[i];
                     BoxCollider2D lB = lBoxes[j];
-                    if (lA.gameObject != lB.gameObject && (lA.GetComponent<Rigidbody2D>() != null || lB.GetComponent<Rigidbody2D>() != null) && lA.Overlaps(lB))
+                    if (lA.gameObject != lB.gameObject && (lBodies.Contains(lA.gameObject) || lBodies.Contains(lB.gameObject)) && lA.Overlaps(lB))
                     {
                         lNow.Add((lA, lB));
                         string lMessage = sTouching.Contains((lA, lB)) ? "OnTriggerStay2D" : "OnTriggerEnter2D";

@@ -57,7 +57,6 @@ namespace UnityEngine
         internal bool mActive = true;
         internal bool mKeep;
         internal bool mPrefab;
-        internal long mOrder;
         public string tag = "Untagged";
         public readonly Transform transform;
 
