@@ -265,8 +265,8 @@ public class Enemy : MonoBehaviour
     {
       BulletSwitch(lTargetBullet);//bulletの種類とダメージ計算
 
-      // Score is added on each killing hit; mDown is not checked here.
-      if (MHP <= 0)//もし敵のHPが0以下になったら
+      // Score is added once: a second hit on an enemy already dying (mDown) adds nothing.
+      if (MHP <= 0 && !mDown)//もし敵のHPが0以下になったら
       {
         StartCoroutine("flash");//点滅しながら消える
         SumPoint();//スコアを加算

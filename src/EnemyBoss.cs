@@ -8,6 +8,7 @@ using System.Collections;
 public class EnemyBoss : Enemy
 {
   private bool mHitBomb;
+  private int mBombHits;
 
   new void Awake()
   {
@@ -31,9 +32,13 @@ public class EnemyBoss : Enemy
 
   IEnumerator InitHitBomb()
   {
-    // Each bomb hit starts its own timer, so an earlier timer can resume movement before a later
-    // hit's second ends.
+    // Each bomb hit starts its own timer; only the latest hit's timer resumes movement, a full
+    // second after that hit.
+    int lHit = ++mBombHits;
     yield return new WaitForSeconds(1.0f);
-    mHitBomb = false;
+    if (lHit == mBombHits)
+    {
+      mHitBomb = false;
+    }
   }
 }

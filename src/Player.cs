@@ -270,7 +270,7 @@ public class Player : MonoBehaviour
                     this.transform.localPosition.x + 65 + r * Mathf.Cos(j * angle),
                     this.transform.localPosition.y + 8 + r * Mathf.Sin(j * angle));
 
-                OB.GetComponent<RectTransform>().rotation = Quaternion.AngleAxis(j * 30, Vector3.zero);
+                OB.GetComponent<RectTransform>().rotation = Quaternion.AngleAxis(j * 30, Vector3.forward);
                 // Each bomb gets its own angle so it keeps its direction after spawning.
                 OB.GetComponent<Bomb>().mAngle = j * angle;
             }
@@ -376,7 +376,7 @@ public class Player : MonoBehaviour
                     Input.GetKeyUp(KeyCode.X))
                 {
                     //Xキーの弾をインスタンス化
-                    InstantiateBullet(mXKeyGauge.mBulletPrefab, new Vector2(PlayerRT.localPosition.x + mXKeyGauge.mBulletPrefab.transform.localPosition.x, PlayerRT.localPosition.y + mZkeyGauge.mBulletPrefab.transform.localPosition.y));
+                    InstantiateBullet(mXKeyGauge.mBulletPrefab, new Vector2(PlayerRT.localPosition.x + mXKeyGauge.mBulletPrefab.transform.localPosition.x, PlayerRT.localPosition.y + mXKeyGauge.mBulletPrefab.transform.localPosition.y));
                     mXKeyGauge.CoolSprite();
                     PlayShootSE(mXKeyGauge.mBulletPrefab.gameObject);
                     ShowShootSprite(mXKeyGauge.mBulletPrefab.gameObject);
@@ -386,7 +386,7 @@ public class Player : MonoBehaviour
                     Input.GetKeyUp(KeyCode.C))
                 {
                     //Cキーの弾をインスタンス化
-                    InstantiateBullet(mCKeyGauge.mBulletPrefab, new Vector2(PlayerRT.localPosition.x + mCKeyGauge.mBulletPrefab.transform.localPosition.x, PlayerRT.localPosition.y + mZkeyGauge.mBulletPrefab.transform.localPosition.y));
+                    InstantiateBullet(mCKeyGauge.mBulletPrefab, new Vector2(PlayerRT.localPosition.x + mCKeyGauge.mBulletPrefab.transform.localPosition.x, PlayerRT.localPosition.y + mCKeyGauge.mBulletPrefab.transform.localPosition.y));
                     mCKeyGauge.CoolSprite();
                     PlayShootSE(mCKeyGauge.mBulletPrefab.gameObject);
                     ShowShootSprite(mCKeyGauge.mBulletPrefab.gameObject);

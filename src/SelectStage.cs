@@ -257,7 +257,7 @@ public class SelectStage : MonoBehaviour {
             string lStageInfoStr = string.Empty;
             lStageInfoStr = TextWriter.GetStageInfoStr(lPath);
             Debug.Log("Get StageInfoStr :" + lStageInfoStr);
-            CheckStageInfoNothing(lStageInfoStr);
+            lStageInfoStr = CheckStageInfoNothing(lStageInfoStr);
             Debug.Log("After Check String:" + lStageInfoStr);
             lStageInfo[i_level] = TextWriter.SetAndGetStageInfo(lStageInfoStr);
             StageInfoIniter lStageInfoIniter = new StageInfoIniter();

@@ -50,9 +50,9 @@ public class Stage : MonoBehaviour
   private const string EnemyLinePath = "./EnemyLineData/Create";  //敵出現情報が載ったテキストファイルのパス
   /// <summary>
   /// Index 0..3 is the lane; the inner array is the turn, one comma-separated code per turn.
-  /// Entries stay null if the file has fewer than four lines.
+  /// Lanes that the file does not fill, or all four when it cannot be read, stay empty.
   /// </summary>
-  private string[][] mEnemyLine = new string[4][];                   //敵情報を入れる配列
+  private string[][] mEnemyLine = { new string[0], new string[0], new string[0], new string[0] }; //敵情報を入れる配列
   private string[] mEnemyLineStream = new string[4];                 //テキストから一ライン読み込んだ保管場所
   private int interval = 1;                                           //敵の出現待機時間
 

@@ -36,6 +36,7 @@ namespace UnityEngine
         public float z;
 
         public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
+        public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
 
         public Vector3(float pX, float pY, float pZ)
         {

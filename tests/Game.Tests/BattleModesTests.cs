@@ -60,7 +60,8 @@ namespace Game.Tests
             Assert.Single(BattleTests.Xs(lScreens[1], "T", "35"));
             Assert.Single(BattleTests.Xs(lScreens[1], "U", "35"));
             float[] lR = { BattleTests.Xs(lScreens[2], "R", "35")[0], BattleTests.Xs(lScreens[3], "R", "35")[0], BattleTests.Xs(lScreens[4], "R", "35")[0], BattleTests.Xs(lScreens[5], "R", "35")[0] };
-            Assert.InRange(lR[0] - lR[2], 100, 180);
+            // The volley's bombs reach it over about 1.2 s and it stands until a second after the last.
+            Assert.InRange(lR[0] - lR[2], 80, 100);
             Assert.InRange(lR[2] - lR[3], 48, 52);
             Assert.DoesNotContain("S(Clone)", lScreens[4]);
             Assert.DoesNotContain("T(Clone)", lScreens[4]);
@@ -75,8 +76,10 @@ namespace Game.Tests
         public void CreateModePlaysTheUsersFileAndSavesNothing()
         {
             GameRun lRun = BattleTests.CreateStage("A", "", "", "");
+            File.WriteAllText(lRun.Path("EnemyLineData/Create3.txt"), "A\nA\n");
             string lOutput = lRun.Play("click CreateMode; click SelectBullet; select ZKeyBullet 2; click Decide; click Create1; show; "
-                + "wait 6; press Z; wait 58; show; press Space; show; click Create1; show; click Back; click Create2; wait 1");
+                + "wait 6; press Z; wait 58; show; press Space; show; click Create1; show; click Back; click Create2; wait 5; "
+                + "click Back; click Create3; wait 7; show");
             string[] lScreens = GameRun.Screens(lOutput);
             Assert.Contains("StageNumber Text \"\"", lScreens[1]);
             Assert.Contains("StageText Text \"CreateStage1\"", lScreens[1]);
@@ -85,6 +88,10 @@ namespace Game.Tests
             Assert.Matches("ZKey.*\\n.*ChargeCircle", lScreens[4]);
             Assert.False(File.Exists(lRun.Path("SaveData/StageInfo1.txt")));
             Assert.Contains("ファイルが見つかりません。", lScreens[4]);
+            // A missing file, or one of two lanes, leaves the other lanes empty: the turns go on.
+            Assert.DoesNotContain("NullReferenceException", lOutput);
+            Assert.Single(BattleTests.Xs(lScreens[5], "A", "235"));
+            Assert.Single(BattleTests.Xs(lScreens[5], "A", "105"));
         }
 
         [Fact]

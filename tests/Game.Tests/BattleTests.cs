@@ -93,6 +93,11 @@ namespace Game.Tests
             Assert.Single(Xs(lScreens[3], "A", "235"));
             int lScore = int.Parse(Regex.Match(lScreens[3], "Score Text \"(\\d+)\"").Groups[1].Value);
             Assert.InRange(lScore, 100 + (int)((640 + lKnocked - 306) * 0.05f), 100 + (int)((640 + lKnocked) * 0.05f));
+
+            // Z's shot and C's faster one enter the same enemy in one frame: one kill, scored once.
+            string lBoth = CreateStage("A", "", "", "").Play("click CreateMode; click Create1; wait 13.96; press Z; press C; wait 2; show");
+            Assert.Equal(2, Regex.Matches(lBoth, "EnemyHP").Count);
+            Assert.Contains("Score Text \"121\"", GameRun.LastScreen(lBoth));
         }
 
         [Fact]
