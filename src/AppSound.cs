@@ -18,7 +18,7 @@ public class AppSound : MonoBehaviour {
 	public const string cTitleStr = "Title";
 	public const string cSelectStageStr = "SelectStage";
 	public const string cCreateStageStr = "CreateStage";
-	public const string cBattleStateStr = "BattleStage";
+	public const string cBattleStageStr = "BattleStage";
 
 	public static AppSound	mInstance 	= null;
 
@@ -69,7 +69,7 @@ public class AppSound : MonoBehaviour {
 		mSM.mSoundFolder	= cBGMFolder;
 
 		BGM_Title = mSM.LoadResourceSound("BGM","Title");
-		BGM_Stage = mSM.LoadResourceSound("BGM",cBattleStateStr);
+		BGM_Stage = mSM.LoadResourceSound("BGM",cBattleStageStr);
 
 		mSM.CreateGroup(cSE);
 		mSM.mSoundFolder	= cSEFolder;
@@ -106,7 +106,7 @@ public class AppSound : MonoBehaviour {
 					BGM_Title.loop		= true;
 					BGM_Title.Play();
 				}
-			}else if(mSceneName == cBattleStateStr ){
+			}else if(mSceneName == cBattleStageStr ){
 				if(BGM_Stage.isPlaying == false ){
 					mSM.Stop(cBGM);
 					// The stage track plays once. Scenes not listed keep whatever BGM is playing.

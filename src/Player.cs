@@ -265,14 +265,14 @@ public class Player : MonoBehaviour
 
                 float r = 30f; //回る半径
 
-                GameObject OB = (GameObject)Instantiate(mBombPrefab, this.mBackGround.transform);
-                OB.GetComponent<RectTransform>().localPosition = new Vector2(
+                GameObject lBomb = (GameObject)Instantiate(mBombPrefab, this.mBackGround.transform);
+                lBomb.GetComponent<RectTransform>().localPosition = new Vector2(
                     this.transform.localPosition.x + 65 + r * Mathf.Cos(j * angle),
                     this.transform.localPosition.y + 8 + r * Mathf.Sin(j * angle));
 
-                OB.GetComponent<RectTransform>().rotation = Quaternion.AngleAxis(j * 30, Vector3.forward);
+                lBomb.GetComponent<RectTransform>().rotation = Quaternion.AngleAxis(j * 30, Vector3.forward);
                 // Each bomb gets its own angle so it keeps its direction after spawning.
-                OB.GetComponent<Bomb>().mAngle = j * angle;
+                lBomb.GetComponent<Bomb>().mAngle = j * angle;
             }
 
             yield return new WaitForSeconds(0.3f);

@@ -47,14 +47,14 @@ public class SelectStage : MonoBehaviour {
         mSelectStagePanel.gameObject.SetActive(false);
         mStageLevel = 0;
         mLastClearedLevel = 0;
-        for (int i_stage = 1; i_stage <= 12; i_stage++)
+        for (int i_level = 1; i_level <= 12; i_level++)
         {
-            mLastClearedStage[i_stage] = 0;
-            for (int j_level = 1; j_level <= 4; j_level++)
+            mLastClearedStage[i_level] = 0;
+            for (int j_stage = 1; j_stage <= 4; j_stage++)
             {
                 // Sprite paths look like "Sprites/Button/Stage/SelectStage/b3_2" for level 3,
                 // stage 2.
-                mStageBack[i_stage, j_level] = Resources.Load<Sprite>(cStageBackFolder + "b" + i_stage.ToString() + "_" + j_level.ToString()); 
+                mStageBack[i_level, j_stage] = Resources.Load<Sprite>(cStageBackFolder + "b" + i_level.ToString() + "_" + j_stage.ToString()); 
             }
         }
         mSelectBulletPanel.SetActive(false);

@@ -21,10 +21,10 @@ public class SelectStageInfo : MonoBehaviour {
 
 
     const string cSoundStr = "Sound";
-    const string cFTDMG = "CALBETECManager";
-    const string cFTDSG = "CALBETECSoundGroup";
-    const string cFTDSGSE = "CALBETECSoundGroupSE";
-    const string CStgInf = "StageInfo";
+    const string cManagerStr = "CALBETECManager";
+    const string cSoundGroupStr = "CALBETECSoundGroup";
+    const string cSoundGroupSEStr = "CALBETECSoundGroupSE";
+    const string cStageInfoStr = "StageInfo";
     const int cLastLevel = 12;
     /// <summary>
     /// cLastStage is an index (0 to 3), so 3 means stage 4 of level 12.
@@ -86,16 +86,16 @@ public class SelectStageInfo : MonoBehaviour {
             mSceneName = SceneManager.GetActiveScene().name;
             if (mSceneName == "Title")
             {
-                GameObject[] lSoundObjects = GameObject.FindGameObjectsWithTag(cSoundStr);
-                DestroySecondGO(lSoundObjects);
-                lSoundObjects = GameObject.FindGameObjectsWithTag(cFTDMG);
-                DestroySecondGO(lSoundObjects);
-                lSoundObjects = GameObject.FindGameObjectsWithTag(cFTDSG);
-                DestroySecondGO(lSoundObjects);
-                lSoundObjects = GameObject.FindGameObjectsWithTag(cFTDSGSE);
-                DestroySecondGO(lSoundObjects);
-                lSoundObjects = GameObject.FindGameObjectsWithTag(CStgInf);
-                DestroySecondGO(lSoundObjects);
+                GameObject[] lTaggedObjects = GameObject.FindGameObjectsWithTag(cSoundStr);
+                DestroySecondGO(lTaggedObjects);
+                lTaggedObjects = GameObject.FindGameObjectsWithTag(cManagerStr);
+                DestroySecondGO(lTaggedObjects);
+                lTaggedObjects = GameObject.FindGameObjectsWithTag(cSoundGroupStr);
+                DestroySecondGO(lTaggedObjects);
+                lTaggedObjects = GameObject.FindGameObjectsWithTag(cSoundGroupSEStr);
+                DestroySecondGO(lTaggedObjects);
+                lTaggedObjects = GameObject.FindGameObjectsWithTag(cStageInfoStr);
+                DestroySecondGO(lTaggedObjects);
             }
         }
 

@@ -142,10 +142,10 @@ public class Stage : MonoBehaviour
     //ステージはテキストファイルで作成する場合
     if (mStageInfo.mCreate)
     {
-      var lMini = GameObject.Find(cStageStr + cNumberStr).gameObject.GetComponent<Text>();
-      lMini.text = string.Empty;
-      var lStr = lMini.transform.parent.FindChild(cStageStr + "Text").GetComponent<Text>();
-      lStr.text = cCreateStageStr + mStageInfo.mSelectStage;
+      var lStageNumber = GameObject.Find(cStageStr + cNumberStr).gameObject.GetComponent<Text>();
+      lStageNumber.text = string.Empty;
+      var lStageText = lStageNumber.transform.parent.FindChild(cStageStr + "Text").GetComponent<Text>();
+      lStageText.text = cCreateStageStr + mStageInfo.mSelectStage;
       FileStream fs = null;
       StreamReader sr = null;
       try
@@ -188,8 +188,8 @@ public class Stage : MonoBehaviour
           mEnemyLine[i] = lSR.ReadLine().Split(',');
         }
       }
-      var lSelect = GameObject.Find(cStageStr + cNumberStr).gameObject.GetComponent<Text>();
-      lSelect.text = mStageInfo.mSelectStage;
+      var lStageNumber = GameObject.Find(cStageStr + cNumberStr).gameObject.GetComponent<Text>();
+      lStageNumber.text = mStageInfo.mSelectStage;
     }
   }
 
