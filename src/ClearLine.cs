@@ -42,7 +42,7 @@ public class ClearLine : MonoBehaviour {
 			// Setting sClear below makes the banner and save happen once; a game over blocks both.
 			if(Stage.sClear == false && Stage.sGameOver == false){
 
-				mClearObject	= (GameObject)Instantiate(mClearImage);
+				mClearObject	= Instantiate(mClearImage);
 				mClearObject.transform.SetParent(mBackGround.transform);
 
 				Stage.sClear = true;
@@ -70,10 +70,8 @@ public class ClearLine : MonoBehaviour {
 		Debug.Log(lResourcePath+System.Environment.NewLine+lStageInfoStr);
 
 
-		long lHiScore = 0;
-		StageInfoIniter.StageInfo lStageInfo = new StageInfoIniter.StageInfo();
-		lStageInfo = TextWriter.SetAndGetStageInfo(lStageInfoStr);
-		lHiScore = lStageInfo.lHiScore[lSelectStage-1];
+		StageInfoIniter.StageInfo lStageInfo = TextWriter.SetAndGetStageInfo(lStageInfoStr);
+		long lHiScore = lStageInfo.lHiScore[lSelectStage-1];
 		Debug.Log("lHiScoreInfo:"+lHiScore+"ScorePoint:"+Stage.sScorePoint);
 		// The saved score only rises; the clear flag is set even when it does not.
 		if(lHiScore < Stage.sScorePoint){

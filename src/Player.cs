@@ -201,24 +201,19 @@ public class Player : MonoBehaviour
         switch (pBullet.tag)
         {
             case cThr:
-                IEnumerator TempChangeCharacterCoroutine;
-                TempChangeCharacterCoroutine = ChangePlayerSprite(mShootThrash, 1);
-                StartCoroutine(TempChangeCharacterCoroutine);
+                StartCoroutine(ChangePlayerSprite(mShootThrash, 1));
                 break;
 
             case cBlw:
-                TempChangeCharacterCoroutine = ChangePlayerSprite(mShootBlow, 1);
-                StartCoroutine(TempChangeCharacterCoroutine);
+                StartCoroutine(ChangePlayerSprite(mShootBlow, 1));
                 break;
 
             case cChr:
-                TempChangeCharacterCoroutine = ChangePlayerSprite(mShootCharge, 1);
-                StartCoroutine(TempChangeCharacterCoroutine);
+                StartCoroutine(ChangePlayerSprite(mShootCharge, 1));
                 break;
 
             case cMgc:
-                TempChangeCharacterCoroutine = ChangePlayerSprite(mShootMagic, 1);
-                StartCoroutine(TempChangeCharacterCoroutine);
+                StartCoroutine(ChangePlayerSprite(mShootMagic, 1));
                 break;
         }
     }
@@ -251,9 +246,7 @@ public class Player : MonoBehaviour
         // 0.9 + 1.2 = 2.1 s in all.
         yield return new WaitForSeconds(mBombWait);
 
-        IEnumerator TempChangeCharacterCoroutine;
-        TempChangeCharacterCoroutine = ChangePlayerSprite(mShootCharge, 2);
-        StartCoroutine(TempChangeCharacterCoroutine);
+        StartCoroutine(ChangePlayerSprite(mShootCharge, 2));
 
         for (int i = 0; i < 5; i++)
         {
@@ -265,7 +258,7 @@ public class Player : MonoBehaviour
 
                 float r = 30f; //回る半径
 
-                GameObject lBomb = (GameObject)Instantiate(mBombPrefab, this.mBackGround.transform);
+                GameObject lBomb = Instantiate(mBombPrefab, this.mBackGround.transform);
                 lBomb.GetComponent<RectTransform>().localPosition = new Vector2(
                     this.transform.localPosition.x + 65 + r * Mathf.Cos(j * angle),
                     this.transform.localPosition.y + 8 + r * Mathf.Sin(j * angle));

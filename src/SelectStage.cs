@@ -215,11 +215,9 @@ public class SelectStage : MonoBehaviour {
 
         for (int i_level = 0; i_level < 12; i_level++)
         {
-            lStageInfo[i_level] = new StageInfoIniter.StageInfo();
             TextWriter.MakeDirectory(Application.persistentDataPath + TextWriter.cHiScoreFolder);
-            string lStageInfoStr = string.Empty;
             StageInfoIniter lStageInfoIniter = new StageInfoIniter();
-            lStageInfoStr = lStageInfoIniter.InitStageClear();
+            string lStageInfoStr = lStageInfoIniter.InitStageClear();
             lStageInfo[i_level] = TextWriter.SetAndGetStageInfo(lStageInfoStr);
             // i_level runs 0 to 11 here, so level i_level + 1 is written, as the readers use 1 to 12.
             TextWriter.WriteScoreText(i_level + 1, lStageInfo[i_level]);
@@ -233,12 +231,10 @@ public class SelectStage : MonoBehaviour {
     /// </summary>
     public string CheckStageInfoNothing(string pCheckString)
     {
-        string lStageStr = string.Empty;
         if(pCheckString == string.Empty)
         {
             StageInfoIniter lStageInfoIniter = new StageInfoIniter();
-            lStageStr = lStageInfoIniter.InitStageInfo();
-            return lStageStr;
+            return lStageInfoIniter.InitStageInfo();
         }
         return pCheckString;
     }
@@ -254,8 +250,7 @@ public class SelectStage : MonoBehaviour {
         for (int i_level = 1; i_level <= 12; i_level++)
         {
             string lPath = "./SaveData/StageInfo" + i_level.ToString() + ctxtStr;
-            string lStageInfoStr = string.Empty;
-            lStageInfoStr = TextWriter.GetStageInfoStr(lPath);
+            string lStageInfoStr = TextWriter.GetStageInfoStr(lPath);
             Debug.Log("Get StageInfoStr :" + lStageInfoStr);
             lStageInfoStr = CheckStageInfoNothing(lStageInfoStr);
             Debug.Log("After Check String:" + lStageInfoStr);
@@ -279,11 +274,8 @@ public class SelectStage : MonoBehaviour {
         TextWriter.MakeDirectory("./SaveData/StageInfo");
         for (int i_level = 1; i_level <= 12; i_level++)
         {
-            lStageInfo[i_level] = new StageInfoIniter.StageInfo();
-
-            string lStageInfoStr = string.Empty;
             StageInfoIniter lStageInfoIniter = new StageInfoIniter();
-            lStageInfoStr = lStageInfoIniter.InitStageInfo();
+            string lStageInfoStr = lStageInfoIniter.InitStageInfo();
             lStageInfo[i_level] = TextWriter.SetAndGetStageInfo(lStageInfoStr);
             TextWriter.WriteScoreText(i_level, lStageInfo[i_level]);
         }
@@ -305,8 +297,7 @@ public class SelectStage : MonoBehaviour {
 
         for (int iLevel = 1; iLevel <= 12; iLevel++)
         {
-            StageInfoIniter.StageInfo lStageInfo = new StageInfoIniter.StageInfo();
-            lStageInfo = TextWriter.GetStageInfo(iLevel);
+            StageInfoIniter.StageInfo lStageInfo = TextWriter.GetStageInfo(iLevel);
             mLastClearedStage[iLevel] = 0;
             for (int iStage = 0; iStage < 4; iStage++)
             {
@@ -334,8 +325,7 @@ public class SelectStage : MonoBehaviour {
         GameObject[] lStageObject = new GameObject[4];
         Text[] lStageInfoText = new Text[4];
         Text[] lStageNum = new Text[4];
-        StageInfoIniter.StageInfo lStageInfo = new StageInfoIniter.StageInfo();
-        lStageInfo = TextWriter.GetStageInfo(pStageLevel);
+        StageInfoIniter.StageInfo lStageInfo = TextWriter.GetStageInfo(pStageLevel);
 
         for (int iStage = 0; iStage < 4; iStage++)
         {

@@ -52,8 +52,7 @@ public class SelectStageInfo : MonoBehaviour {
 
     public void JudgeLookingEnd()
     {
-        StageInfoIniter.StageInfo lStageInfo = new StageInfoIniter.StageInfo();
-        lStageInfo = TextWriter.GetStageInfo(cLastLevel);
+        StageInfoIniter.StageInfo lStageInfo = TextWriter.GetStageInfo(cLastLevel);
         if (lStageInfo.lClearInfoStr[cLastStage] == "true")
         {
             mAllStageClear = true;

@@ -156,7 +156,7 @@ public class Stage : MonoBehaviour
         // Reads at most four lines; the length check comes first so no fifth line is read.
         while (i < mEnemyLineStream.Length && (mEnemyLineStream[i] = sr.ReadLine()) != null)
         {
-          mEnemyLine[i] = mEnemyLineStream[i].Split(','); ;
+          mEnemyLine[i] = mEnemyLineStream[i].Split(',');
           i++;
         }
       }
@@ -178,7 +178,7 @@ public class Stage : MonoBehaviour
     else
     {
       var lTextAsset = Resources.Load<TextAsset>(mELFilePath);
-      string lText = lTextAsset.text.ToString();
+      string lText = lTextAsset.text;
       using (StringReader lSR = new StringReader(lText))
       {
         // Assumes the text asset has at least four lines; a shorter one makes ReadLine return null

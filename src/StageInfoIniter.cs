@@ -18,7 +18,6 @@ public class StageInfoIniter{
         StageInfo lStageInfo = new StageInfo();
         string lStr=string.Empty;
 
-        lStageInfo = new StageInfo();
         for (int i = 0; i < 4; i++)
         {
             lStageInfo.lHiScore[i] = 0;
@@ -52,7 +51,6 @@ public class StageInfoIniter{
         StageInfo lStageInfo = new StageInfo();
         string lStr = string.Empty;
 
-        lStageInfo = new StageInfo();
         for (int iStage = 0; iStage < 4; iStage++)
         {
             lStageInfo.lHiScore[iStage] = 0;

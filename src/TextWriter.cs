@@ -69,8 +69,7 @@ public static class TextWriter {
         // create it anyway.
         if (!System.IO.File.Exists(pPath))
         {
-            System.IO.FileInfo lFileInfo = null;
-            lFileInfo = new System.IO.FileInfo(pPath);
+            System.IO.FileInfo lFileInfo = new System.IO.FileInfo(pPath);
             using (lFileInfo.Create()) { }
         }
 
@@ -95,13 +94,11 @@ public static class TextWriter {
         // get parseable text.
         if (!System.IO.File.Exists(pPath))
         {
-            System.IO.FileInfo lFileInfo = null;
-            lFileInfo = new System.IO.FileInfo(pPath);
+            System.IO.FileInfo lFileInfo = new System.IO.FileInfo(pPath);
             using (lFileInfo.Create()) { }
             InitStageInfoFile(pPath);
         }
-        byte[] lReadBytes = null;
-        lReadBytes = System.IO.File.ReadAllBytes(pPath);
+        byte[] lReadBytes = System.IO.File.ReadAllBytes(pPath);
         string lStageInfoStr = System.Text.Encoding.UTF8.GetString(lReadBytes);
         if (lStageInfoStr == string.Empty)
         {
