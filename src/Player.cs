@@ -201,19 +201,19 @@ public class Player : MonoBehaviour
         switch (pBullet.tag)
         {
             case cThr:
-                StartCoroutine(ChangePlayerSprite(mShootThrash, 1));
+                StartCoroutine(ChangePlayerSprite(mShootThrash, cWaitShootTime));
                 break;
 
             case cBlw:
-                StartCoroutine(ChangePlayerSprite(mShootBlow, 1));
+                StartCoroutine(ChangePlayerSprite(mShootBlow, cWaitShootTime));
                 break;
 
             case cChr:
-                StartCoroutine(ChangePlayerSprite(mShootCharge, 1));
+                StartCoroutine(ChangePlayerSprite(mShootCharge, cWaitShootTime));
                 break;
 
             case cMgc:
-                StartCoroutine(ChangePlayerSprite(mShootMagic, 1));
+                StartCoroutine(ChangePlayerSprite(mShootMagic, cWaitShootTime));
                 break;
         }
     }
@@ -246,7 +246,7 @@ public class Player : MonoBehaviour
         // 0.9 + 1.2 = 2.1 s in all.
         yield return new WaitForSeconds(mBombWait);
 
-        StartCoroutine(ChangePlayerSprite(mShootCharge, 2));
+        StartCoroutine(ChangePlayerSprite(mShootCharge, cChangeBombTime));
 
         for (int i = 0; i < 5; i++)
         {
